@@ -90,6 +90,10 @@ namespace TestSW2.Tests
                 Assert.Contains("bend notes: hidden", export);
                 Assert.Single(export, line => line.StartsWith("note: ") && line.Contains("注解A"));
             }
+            // 导出后展开特征重新压缩
+            string after = Path.Combine(files.Folder, "after.dxf");
+            ((PartDoc)swDoc).ExportToDWG2(after, swDoc.GetPathName(), 1, false, null, false, false, 1, null);
+            Assert.Contains("flat pattern: folded", File.ReadAllLines(after));
         }
 
         [Fact]

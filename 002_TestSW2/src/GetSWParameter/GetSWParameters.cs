@@ -15,7 +15,8 @@ namespace GetSWParameter
         public List<string> FindCurrentSW()
         {
             List<string> pathNames = new List<string>();
-            foreach (object swDoc in (object[])MD_SW_ConnectSW.ConnectSW.iSwApp.GetDocuments())
+            // 没有打开的文档时SolidWorks可能不返回数组
+            foreach (object swDoc in (object[])MD_SW_ConnectSW.ConnectSW.iSwApp.GetDocuments() ?? new object[0])
             {
                 pathNames.Add(((ModelDoc2)swDoc).GetPathName());
             }
@@ -33,7 +34,8 @@ namespace GetSWParameter
             {
                 return pathNames;
             }
-            foreach (object swComponent in (object[])((AssemblyDoc)swDoc).GetComponents(false))
+            // 没有零部件时同样可能不返回数组
+            foreach (object swComponent in (object[])((AssemblyDoc)swDoc).GetComponents(false) ?? new object[0])
             {
                 pathNames.Add(((Component2)swComponent).GetPathName());
             }
