@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using MD_SW_ConnectSW;
 using SolidWorks.Interop.sldworks;
