@@ -38,30 +38,31 @@ namespace MD_SW_ConnectSW
                     else if (myProcesses.Length != 0)//获得了进程返回进程数
                     {
                         // With a SLDWORKS process present, this makes up to nine attach attempts
-                        // (i = 1..9). The process may not yet have registered its object for
-                        // GetActiveObject.
+                        // (i = 1..9), a second apart, since the process may not yet have
+                        // registered its object for GetActiveObject.
                         for (int i = 1; i < 10; i++)
                         {
                             GetActiveSldWorks();
                             if (iswapp != null)
                                 break;
+                            System.Threading.Thread.Sleep(1000);
                         }
                     }
                 }
                 if (iswapp != null)
                 {
-                    if (!iswapp.Visible)
+                    try
                     {
-                        try
+                        if (!iswapp.Visible)
                         {
                             iswapp.Visible = true;
                         }
-                        catch
-                        {
-                            // A reference whose Visible setter throws is dropped, so the step
-                            // below starts a fresh instance instead of returning it.
-                            iswapp = null;
-                        }
+                    }
+                    catch
+                    {
+                        // A reference whose Visible throws (SolidWorks was closed) is dropped, so
+                        // the step below starts a fresh instance instead of returning it.
+                        iswapp = null;
                     }
                 }
 

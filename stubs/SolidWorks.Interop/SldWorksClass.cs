@@ -41,10 +41,12 @@ namespace SolidWorks.Interop.sldworks
             get { return activeDoc; }
         }
 
-        // The stand-in's own assembly version stands for the revision number.
+        // The revision number, "major.minor.minor"; by default the stand-in's own assembly version.
+        public string Revision { get; set; } = typeof(SldWorksClass).Assembly.GetName().Version.ToString();
+
         public string RevisionNumber()
         {
-            return typeof(SldWorksClass).Assembly.GetName().Version.ToString();
+            return Revision;
         }
 
         public string GetCurrentLanguage()

@@ -96,6 +96,16 @@ namespace TestSW2.Tests
         }
 
         [Fact]
+        public void GetVisonTellsSolidWorks2022AndLater()
+        {
+            MethodInfo getVison = typeof(SWAppClass).GetMethod("GetVison", BindingFlags.NonPublic | BindingFlags.Instance);
+            swApp.Revision = "29.5.0";
+            Assert.False((bool)getVison.Invoke(swClass, new object[] { swApp }));
+            swApp.Revision = "30.0.0";
+            Assert.True((bool)getVison.Invoke(swClass, new object[] { swApp }));
+        }
+
+        [Fact]
         public void PartWithoutSheetMetalIsNotExported()
         {
             ModelDoc2 swDoc = OpenPart("feature Extrusion 凸台-拉伸1");

@@ -69,12 +69,11 @@ namespace SWClass
             }
             
             ModelDoc2 swDoc = null;                               // 打开文件的引用声明与定义
-            swApp.OpenDoc6(swFileList[swFileListCount].FileName, (int)swDocumentTypes_e.swDocPART, (int)swOpenDocOptions_e.swOpenDocOptions_Silent, null, ref IErrors, ref IWarnings);
+            swDoc = swApp.OpenDoc6(swFileList[swFileListCount].FileName, (int)swDocumentTypes_e.swDocPART, (int)swOpenDocOptions_e.swOpenDocOptions_Silent, null, ref IErrors, ref IWarnings);
             swApp.Visible = true;
             Feature swFlatBodyFeature = null;                     // 钣金件特征的引用声明与定义
-            // The document is read back from the active document rather than from the OpenDoc6
-            // call, so a silent open failure leaves whatever document is already active.
-            swDoc = (ModelDoc2)swApp.ActiveDoc;
+            // The document is the one OpenDoc6 returns, so a silent open failure gives null rather
+            // than whatever document is already active.
             PartDoc swPartDoc = (PartDoc)swDoc;
             if (swDoc == null)
             {
@@ -91,8 +90,8 @@ namespace SWClass
 
             bool swConfigurationIsSMFLATPATTERN = false;
             // Processing stops at the first configuration that fails to flatten, so later
-            // configurations are not tried; a failure leaves the file marked as failed because the
-            // success flag only turns on before it.
+            // configurations are not tried; a failure clears the success flag, so the file stays
+            // marked as failed even if an earlier configuration was exported.
             foreach (string swConfigurationName in swConfigurationNameArray)
             {
                 // 排除展开钣金件可能存在的干扰
@@ -106,6 +105,7 @@ namespace SWClass
                 {
                     swFileList[swFileListCount].Successful = "失败";
                     swFileList[swFileListCount].CauseOfError += "展开失败";
+                    swConfigurationIsSMFLATPATTERN = false;
                     break;
                 }
             }
@@ -125,9 +125,10 @@ namespace SWClass
         private bool GetVison(SldWorks swApp)
         {
             string vision = swApp.RevisionNumber();
-            // The revision string is cut at the first dot and its leading number compared with 22;
-            // a string without a dot makes IndexOf return -1 and Remove throw.
-            if (Convert.ToInt32(vision.Remove(vision.IndexOf('.'))) >= 22)
+            // The revision string is cut at the first dot and its leading number compared with 30,
+            // the revision of SolidWorks 2022; a string without a dot makes IndexOf return -1 and
+            // Remove throw.
+            if (Convert.ToInt32(vision.Remove(vision.IndexOf('.'))) >= 30)
             {
                 return true;
             }

@@ -117,6 +117,11 @@ namespace TestSW2
 
         private void RemoveListViewItem_MenuItem_Click(object sender, System.Windows.RoutedEventArgs e)
         {
+            // 转换过程中不能修改列表
+            if (backgroundWorker.IsBusy)
+            {
+                return;
+            }
             if (listView.SelectedItem != null)
             {
                 //获取当前选择的数量，进行循环删除
@@ -130,6 +135,10 @@ namespace TestSW2
 
         private void ClearListView_MenuItem_Click(object sender, System.Windows.RoutedEventArgs e)
         {
+            if (backgroundWorker.IsBusy)
+            {
+                return;
+            }
             //清空数据
             swFileInfoList.Clear();
         }
@@ -184,6 +193,8 @@ namespace TestSW2
             if (button.Content.ToString() == "停止")
             {
                 button.Content = "开始转换";
+                // 当前零件转换完之前不能再次开始
+                button.IsEnabled = false;
                 backgroundWorker.CancelAsync();
                 ProgramProgress_ProgressBar.Value = 0;
                 ProgramProgress_ProgressBar.Visibility = Visibility.Hidden;
@@ -284,6 +295,11 @@ namespace TestSW2
                 swClass.ClassifyWithThickness = (bool)ClassifyWithThickness_CheckBox.IsChecked;
                 swClass.FileName = FileName_ComboBox.Text;
                 swClass.ClosePartAfterExport = (bool)ClosePartAfterExport_CheckBox.IsChecked;
+                // 提示行不是零件，转换前移除
+                foreach (SWFileInfo hint in swFileInfoList.Where(p => p.FileName == "将钣金件或者文件夹拖到列表框中进行导出。").ToList())
+                {
+                    swFileInfoList.Remove(hint);
+                }
                 // An empty list stops the run. The progress bar is shown only for three or more
                 // items.
                 if (swFileInfoList.Count == 0)
@@ -330,6 +346,7 @@ namespace TestSW2
                     //==============================展开=====================
                     button.Content = "停止";
                     ProgramProgress_ProgressBar.Minimum = 0;
+                    ProgramProgress_ProgressBar.Maximum = swFileInfoList.Count;
                     ProgramProgress_ProgressBar.Value = 0;
                     backgroundWorker.RunWorkerAsync();
                 }
@@ -555,12 +572,14 @@ namespace TestSW2
         }
 
         /// <summary>
-        /// This also runs after a cancelled run, so the completion message appears in both cases.
+        /// This also runs after a cancelled run, so the completion message appears in both cases;
+        /// an exception thrown by the worker is shown instead.
         /// </summary>
         private void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            System.Windows.MessageBox.Show("转换完成！");
+            System.Windows.MessageBox.Show(e.Error == null ? "转换完成！" : "转换出错：" + e.Error.Message);
             button.Content = "开始转换";
+            button.IsEnabled = true;
             backgroundWorker.CancelAsync();
             ProgramProgress_ProgressBar.Visibility = Visibility.Hidden;
         }
@@ -595,8 +614,8 @@ namespace TestSW2
                     backgroundWorker.ReportProgress(i + 1);
                     break;
                 }
-                // The value reported is the count of files processed, not a percentage. The bar
-                // only gets a matching Maximum when a report carries UserState.
+                // The value reported is the count of files processed, not a percentage; the bar's
+                // Maximum is set to the file count when the run starts.
                 backgroundWorker.ReportProgress(i + 1);
             }
             GC.Collect();
