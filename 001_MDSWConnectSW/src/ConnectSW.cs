@@ -12,7 +12,7 @@ namespace MD_SW_ConnectSW
     {
         static SldWorks iswapp = null;
 
-        static int zzziversion = -1;
+        static int iswversion = -1;
 
         /// <summary>
         /// 连接solidworks
@@ -240,15 +240,15 @@ namespace MD_SW_ConnectSW
             {
                 // -1 means the version has not been read yet. After the first read the value is
                 // cached for the life of the process, even if iSwApp is later replaced.
-                if (zzziversion == -1)
+                if (iswversion == -1)
                 {
                     var rn = iSwApp.RevisionNumber();
                     // RevisionNumber gives a dotted string, and only the part before the first dot
                     // is kept, so "26.1.0" becomes 26. A string with no dot makes Remove(-1) throw
                     // ArgumentOutOfRangeException.
-                    zzziversion = Convert.ToInt16(rn.Remove(rn.IndexOf('.')));
+                    iswversion = Convert.ToInt16(rn.Remove(rn.IndexOf('.')));
                 }
-                return zzziversion;
+                return iswversion;
             }
         }
 
@@ -264,34 +264,34 @@ namespace MD_SW_ConnectSW
                 // cached and is not read again.
                 if (iswlanguagename == -1)
                 {
-                    var zfhuyv = iSwApp.GetCurrentLanguage();
-                    var fzhw = iSwApp.GetUserPreferenceToggle((int)swUserPreferenceToggle_e.swUseEnglishFeatureNames);
-                    var groy = iSwApp.GetUserPreferenceToggle((int)swUserPreferenceToggle_e.swFeatureManagerShowEnglishInHistoryFolder);
-                    if (zfhuyv == "english")
+                    var currentLanguage = iSwApp.GetCurrentLanguage();
+                    var useEnglishFeatureNames = iSwApp.GetUserPreferenceToggle((int)swUserPreferenceToggle_e.swUseEnglishFeatureNames);
+                    var showEnglishInHistory = iSwApp.GetUserPreferenceToggle((int)swUserPreferenceToggle_e.swFeatureManagerShowEnglishInHistoryFolder);
+                    if (currentLanguage == "english")
                     {
                         iswlanguagename = 2;
 
                     }
-                    else if (zfhuyv == "chinese")
+                    else if (currentLanguage == "chinese")
                     {
                         iswlanguagename = 3;
                         // Either English-name toggle turns a "chinese" result from 3 into 2.
-                        if (fzhw || groy)
+                        if (useEnglishFeatureNames || showEnglishInHistory)
                         {
                             iswlanguagename = 2;
                         }
                     }
-                    else if (zfhuyv == "chinese-simplified")
+                    else if (currentLanguage == "chinese-simplified")
                     {
                         iswlanguagename = 1;
                         // Either English-name toggle turns a "chinese-simplified" result from 1
                         // into 2.
-                        if (fzhw || groy)
+                        if (useEnglishFeatureNames || showEnglishInHistory)
                         {
                             iswlanguagename = 2;
                         }
                     }
-                    else if (fzhw || groy)
+                    else if (useEnglishFeatureNames || showEnglishInHistory)
                     {
                         iswlanguagename = 2;
                     }
