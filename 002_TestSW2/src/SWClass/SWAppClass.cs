@@ -88,7 +88,7 @@ namespace SWClass
             if (allConfig == true) swConfigurationNameArray = (string[])swDoc.GetConfigurationNames();
             else swConfigurationNameArray = new string[1] { swActiveConfiguration.Name };
 
-            bool swConfigurationIsSMFLATPATTERN = false;
+            bool swConfigurationFlattened = false;
             // Processing stops at the first configuration that fails to flatten, so later
             // configurations are not tried; a failure clears the success flag, so the file stays
             // marked as failed even if an earlier configuration was exported.
@@ -99,19 +99,19 @@ namespace SWClass
                 // 展开件打平
                 if (FlattenMatelSheet(swConfigurationName, swFlatBodyFeature, swDoc, ref swFileList, swFileListCount, exportParameter, annotationViewParameter, exportPublicParameter, exportFormat))
                 {
-                    swConfigurationIsSMFLATPATTERN = true;
+                    swConfigurationFlattened = true;
                 }
                 else
                 {
                     swFileList[swFileListCount].Successful = "失败";
                     swFileList[swFileListCount].CauseOfError += "展开失败";
-                    swConfigurationIsSMFLATPATTERN = false;
+                    swConfigurationFlattened = false;
                     break;
                 }
             }
 
             // 文件导出状态描述兼容处理
-            if (swConfigurationIsSMFLATPATTERN)
+            if (swConfigurationFlattened)
             {
                 swFileList[swFileListCount].Successful = "成功";
                 swFileList[swFileListCount].CauseOfError = "";
@@ -124,11 +124,11 @@ namespace SWClass
         //判断版本为2022及以上
         private bool GetVison(SldWorks swApp)
         {
-            string vision = swApp.RevisionNumber();
+            string version = swApp.RevisionNumber();
             // The revision string is cut at the first dot and its leading number compared with 30,
             // the revision of SolidWorks 2022; a string without a dot makes IndexOf return -1 and
             // Remove throw.
-            if (Convert.ToInt32(vision.Remove(vision.IndexOf('.'))) >= 30)
+            if (Convert.ToInt32(version.Remove(version.IndexOf('.'))) >= 30)
             {
                 return true;
             }
@@ -136,7 +136,7 @@ namespace SWClass
         }
 
         // 插入注解文本
-        private Annotation InsertAnnotation(ModelDoc2 modelDoc, string annotationText, double weight, double height)
+        private Annotation InsertAnnotation(ModelDoc2 modelDoc, string annotationText, double positionX, double positionY)
         {
             string text = "<FONT size=5MM>" + annotationText;
             Note swNote = (Note)modelDoc.InsertNote(text);           // 插入注解文本
@@ -162,28 +162,28 @@ namespace SWClass
                 double swNoteAnntextCharWidth = Convert.ToDouble(5)/1000 ;
                 // The note is shifted left by a quarter of the counted units times (line spacing +
                 // 5 mm); for 4 units that is 0.25 * 4 * 0.010 = 0.010 m.
-                weight = weight - 0.25 * (chineseCharNum * (swNoteAnntextFont.LineSpacing + swNoteAnntextCharWidth));             // 文本向右移动
+                positionX = positionX - 0.25 * (chineseCharNum * (swNoteAnntextFont.LineSpacing + swNoteAnntextCharWidth));             // 文本向左移动
             }
             catch { }
 
             // 设置注解文本位置
 
-            try { swAnnotation.SetPosition(weight, height, 0); }
+            try { swAnnotation.SetPosition(positionX, positionY, 0); }
             catch { }
             // The position is set a second time, and the annotation is returned whether or not
             // either call throws.
             try
             {
-                swAnnotation.SetPosition(weight, height, 0);
+                swAnnotation.SetPosition(positionX, positionY, 0);
                 return swAnnotation;
             }
             catch { return swAnnotation; }
         }
 
-        // 获取状态栏解包动作阵列
+        // 获取各钣金特征名中的编号
         private List<string> ArrayFeature(ModelDoc2 modelDoc2)
         {
-            List<string> swStatusArrayZ = new List<string>();
+            List<string> swSheetMetalNumbers = new List<string>();
             // At most 500 features are scanned from the end of the tree, stopping early at the
             // first null position.
             for (int i = 0; i < 500; ++i)
@@ -191,16 +191,16 @@ namespace SWClass
                 Feature swFeature = (Feature)modelDoc2.FeatureByPositionReverse(i);
                 if (swFeature == null) break;
 
-                string swStatusIz = swFeature.Name;
+                string swSheetMetalNumber = swFeature.Name;
                 if (swFeature.GetTypeName2() == "SheetMetal")
                 {
                     // All non-digit characters are removed, so a feature named "SheetMetal12"
                     // yields "12" and a name without digits yields an empty string.
-                    swStatusIz = Regex.Replace(swStatusIz, @"[^\d]*", "");
-                    swStatusArrayZ.Add(swStatusIz);
+                    swSheetMetalNumber = Regex.Replace(swSheetMetalNumber, @"[^\d]*", "");
+                    swSheetMetalNumbers.Add(swSheetMetalNumber);
                 }
             }
-            return swStatusArrayZ;
+            return swSheetMetalNumbers;
         }
     }
 }
