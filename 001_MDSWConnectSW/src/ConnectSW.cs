@@ -25,9 +25,8 @@ namespace MD_SW_ConnectSW
             {
                 if (iswapp == null)
                 {
-                    System.Diagnostics.Process[] myProcesses = null;
                     // 获得指定名字的程序对应的进程
-                    myProcesses = System.Diagnostics.Process.GetProcessesByName("SLDWORKS");
+                    System.Diagnostics.Process[] myProcesses = System.Diagnostics.Process.GetProcessesByName("SLDWORKS");
                     if (myProcesses.Length == 0)//没有获得任何进程
                     {
                         // A process is started only when no SLDWORKS process exists. Otherwise the
@@ -151,10 +150,8 @@ namespace MD_SW_ConnectSW
             //Is SolidWorks running
             if (swApp == null)
             {
-                System.Diagnostics.Process[] myProcesses = null;
-
                 // 获得指定名字的程序对应的进程
-                myProcesses = System.Diagnostics.Process.GetProcessesByName("SLDWORKS");
+                System.Diagnostics.Process[] myProcesses = System.Diagnostics.Process.GetProcessesByName("SLDWORKS");
                 // With no SLDWORKS process nothing is attempted, so swApp stays null and the
                 // method throws.
                 if (myProcesses.Length != 0) //获得了进程返回进程数

@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using System.Text.RegularExpressions;
-using Task = System.Threading.Tasks.Task;
 using System.Windows;
 
 namespace SWClass
@@ -68,13 +67,12 @@ namespace SWClass
                 return;
             }
             
-            ModelDoc2 swDoc = null;                               // 打开文件的引用声明与定义
-            swDoc = swApp.OpenDoc6(swFileList[swFileListCount].FileName, (int)swDocumentTypes_e.swDocPART, (int)swOpenDocOptions_e.swOpenDocOptions_Silent, null, ref IErrors, ref IWarnings);
+            // 打开文件的引用声明与定义
+            ModelDoc2 swDoc = swApp.OpenDoc6(swFileList[swFileListCount].FileName, (int)swDocumentTypes_e.swDocPART, (int)swOpenDocOptions_e.swOpenDocOptions_Silent, null, ref IErrors, ref IWarnings);
             swApp.Visible = true;
             Feature swFlatBodyFeature = null;                     // 钣金件特征的引用声明与定义
             // The document is the one OpenDoc6 returns, so a silent open failure gives null rather
             // than whatever document is already active.
-            PartDoc swPartDoc = (PartDoc)swDoc;
             if (swDoc == null)
             {
                 swFileList[swFileListCount].Successful = "失败";
@@ -159,7 +157,7 @@ namespace SWClass
                     // two, so "AB中" gives 4.
                     chineseCharNum = Convert.ToInt32(myCharArray[i]) < 255 ? chineseCharNum + 1 : chineseCharNum + 2;
                 }
-                double swNoteAnntextCharWidth = Convert.ToDouble(5)/1000 ;
+                double swNoteAnntextCharWidth = 5.0 / 1000;
                 // The note is shifted left by a quarter of the counted units times (line spacing +
                 // 5 mm); for 4 units that is 0.25 * 4 * 0.010 = 0.010 m.
                 positionX = positionX - 0.25 * (chineseCharNum * (swNoteAnntextFont.LineSpacing + swNoteAnntextCharWidth));             // 文本向左移动

@@ -320,8 +320,7 @@ namespace TestSW2
                 }
                 else
                 {
-                    SldWorks swApp = null;
-                    swApp = ConnectSW.iSwApp;
+                    SldWorks swApp = ConnectSW.iSwApp;
                     if (swApp == null)
                     {
                         return;
