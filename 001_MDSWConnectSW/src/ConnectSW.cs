@@ -1,8 +1,6 @@
 using System;
-using SolidWorksTools.File;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
-using SolidWorks.Interop.swcommands;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 

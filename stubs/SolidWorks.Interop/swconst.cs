@@ -1,4 +1,4 @@
-// SolidWorks 替身：代替 swconst、swcommands 与 SolidWorksTools 程序集，只有本项目用到的枚举与名称。
+// SolidWorks 替身：代替 swconst 程序集，只有本项目用到的枚举与名称。
 namespace SolidWorks.Interop.swconst
 {
     public enum swDocumentTypes_e
@@ -48,19 +48,5 @@ namespace SolidWorks.Interop.swconst
     public enum swUserPreferenceTextFormat_e
     {
         swDetailingNoteTextFormat
-    }
-}
-
-namespace SolidWorks.Interop.swcommands
-{
-    public enum swCommands_e
-    {
-    }
-}
-
-namespace SolidWorksTools.File
-{
-    public class BitmapHandler
-    {
     }
 }
